@@ -1,0 +1,23 @@
+using ValdeMex;
+using Microsoft.Win32;
+using System.Windows;
+
+namespace ValdeMex
+{
+    /// <summary>
+    /// Interaction logic for MainWindow.xaml
+    /// </summary>
+    public partial class MainWindow : Window
+    {
+        public MainWindow()
+        {
+            App.Instance.SetCustomColors();
+            App.Language = App.AppLanguages.DEUTSCH;
+            App.Instance.ChangeLanguage(App.AppLanguages.DEUTSCH);  // init, DEUTSCH
+
+            // Colours and language are merged before InitializeComponent so that static resource
+            // lookups in the XAML find their keys.
+            InitializeComponent();
+        }
+    }
+}
