@@ -18,6 +18,16 @@ namespace ValdeMex
             // Colours and language are merged before InitializeComponent so that static resource
             // lookups in the XAML find their keys.
             InitializeComponent();
+            DataContext = new ViewModel.MainViewModel();
+        }
+
+        private void SpracheGewaehlt(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
+        {
+            // Die Reihenfolge der Auswahl folgt App.AppLanguages.
+            if (!IsInitialized)
+                return;
+            App.Language = (App.AppLanguages)Sprachauswahl.SelectedIndex;
+            App.Instance.ChangeLanguage(App.Language);
         }
     }
 }

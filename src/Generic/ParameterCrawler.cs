@@ -22,7 +22,7 @@ namespace ValdeMex.Generic
         /// <param name="ParaID"></param>
         /// <param name="SubID"></param>
         /// <returns></returns>
-        public string RawValue(UInt16 ParaID,UInt16 SubID, bool UseSubstitutionalText)
+        public string RawValue(UInt16 ParaID,UInt16 SubID = 0, bool UseSubstitutionalText = false)
         {
             // Only this overload checks that the ID exists. The other read methods index
             // _device.Parameters directly, so callers must pass known IDs.

@@ -6,7 +6,8 @@ using System.Windows;
 using PdfSharp.Pdf;
 using HERMES.Interface;
 using PdfSharp.Drawing;
-using System.Drawing;
+using Rectangle = PdfSharp.Drawing.XRect;
+using XFontStyle = PdfSharp.Drawing.XFontStyleEx;
 using ValdeMex.Model;
 
 namespace ValdeMex.Generic
@@ -55,6 +56,8 @@ namespace ValdeMex.Generic
             TextPosLine = 10;
             MyDocument = new PdfDocument();
             pAbschlussInfo = pAbschluss;
+            // PDFsharp 6 nimmt die Windows-Schriften nur auf ausdrücklichen Wunsch.
+            PdfSharp.Fonts.GlobalFontSettings.UseWindowsFontsUnderWindows = true;
             MyFonts = CreateFontList();
             MyPens = CreatePenList();
         }

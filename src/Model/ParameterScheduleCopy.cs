@@ -1,7 +1,4 @@
-using HERMES.Element;
 using HERMES.Interface;
-using HERMES.Logg;
-using HERMES.Parameter;
 using ValdeMex.Generic;
 using System;
 using System.Collections.Generic;

@@ -1,15 +1,12 @@
 using HERMES.Interface;
-using HERMES.Protocol;
 using ValdeMex.Generic;
 using ValdeMex.Services.BusinessLogic;
-using ValdeMex.Services.Lang;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using HERMES.Controls;
 
 
 namespace ValdeMex.Model
@@ -418,9 +415,9 @@ namespace ValdeMex.Model
                 IsSearchmodeActive = true;
             }
                 
-            SearchAddr = crawler.ReadFromDevice<UInt16>(953);
-            StartAddr = crawler.ReadFromDevice<UInt16>(952);
-            ActTorbeTorCount = crawler.ReadFromDevice<UInt16>(954);
+            SearchAddr = crawler.ReadFromDevice<UInt16>(953, 0);
+            StartAddr = crawler.ReadFromDevice<UInt16>(952, 0);
+            ActTorbeTorCount = crawler.ReadFromDevice<UInt16>(954, 0);
 
 
             if (Application.Current != null)

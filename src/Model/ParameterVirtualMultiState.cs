@@ -1,11 +1,6 @@
 using HERMES.Interface;
-using ValdeMex.Controls;
 using ValdeMex.Generic;
 using ValdeMex.Services.BusinessLogic;
-using ValdeMex.Services.Files;
-using ValdeMex.Services.Lang;
-using ValdeMex.Services.Navigation;
-using ValdeMex.Views;
 using MessageBox = System.Windows.Forms.MessageBox;
 using System;
 using System.Collections.Generic;

@@ -41,7 +41,7 @@ namespace ValdeMex.Model
         {
             // The season is read live from the device, not from the cached IstSommer, so the check
             // uses the device's current state at write time.
-            UInt16 season = dev.Parameters[523].ReadFromDevice<UInt16>();
+            UInt16 season = dev.Parameters[523].ReadFromDevice<UInt16>()[0];
             if (season == 0)
             {
                 // With season 0 the write is silently dropped for modes "5" and "4"; every other
@@ -60,7 +60,7 @@ namespace ValdeMex.Model
 
         public override void ReadFromDevice(Device dev, ParameterCrawler crawler)
         {
-            UInt16 season = crawler.ReadFromDevice<UInt16>(523);
+            UInt16 season = crawler.ReadFromDevice<UInt16>(523, 0);
             // Only season value 1 counts as summer; every other value, including an unreadable
             // one, gives false.
             IstSommer = season == 1;

@@ -1,10 +1,6 @@
 using HERMES.Interface;
 using ValdeMex.Generic;
 using ValdeMex.Services.BusinessLogic;
-using ValdeMex.Services.Files;
-using ValdeMex.Services.Lang;
-using ValdeMex.Services.Navigation;
-using ValdeMex.Views;
 using System;
 
 namespace ValdeMex.Model

@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 using ValdeMex.Generic;
 using HERMES.Interface;
-using HERMES.Logg;
 using System.Timers;
 
 namespace ValdeMex.Model

@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Serialization;
 using HERMES.Interface;
-using HERMES.Logg;
 
 namespace ValdeMex.Model
 {

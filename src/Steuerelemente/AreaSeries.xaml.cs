@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 
-using System.Windows.Controls.DataVisualization;
 using System.Windows.Controls.DataVisualization.Charting;
 
 namespace ValdeMex.Steuerelemente

@@ -1,11 +1,9 @@
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Controls.DataVisualization;
 using System.Windows.Controls.DataVisualization.Charting;
 using System.Windows.Media.Animation;
 
 using HERMES.Interface;
-using HERMES.Interface.Parameter;
 
 namespace ValdeMex.Steuerelemente
 {
