@@ -52,6 +52,23 @@ namespace ValdeMex.ViewModel
             { typeof(ParameterScheduleCopy), typeof(ParameterZpCopyDaySelectionViewTypeViewModel) },
         };
 
+        /// <summary>
+        /// Die Parametertypen, die die Parameterkonfiguration enthalten darf.
+        /// </summary>
+        private static readonly Type[] ParameterTypes =
+        {
+            typeof(ParameterGroup), typeof(ReadOnlyParameterFloat), typeof(ReadOnlyParameterString),
+            typeof(ReadOnlyParameterVersion), typeof(ReadOnlyParameterIpSubnet), typeof(ReadOnlyParameterMultiState),
+            typeof(ReadOnlyParameterVirtual), typeof(ParameterFloat), typeof(ParameterVirtualFloat),
+            typeof(ParameterFloatWithMinMaxDependency), typeof(ParameterString), typeof(ParameterDate),
+            typeof(ParameterTime), typeof(ParameterIpAdr), typeof(ParameterMultiState), typeof(ParameterSchalttest),
+            typeof(ParameterVirtualMultiState), typeof(ParameterVirtualMultiStateBetriebsart),
+            typeof(ParameterVirtualMultiStateWithConfirmation), typeof(ParameterDataset),
+            typeof(ParameterInbetriebnahmeAbschluss), typeof(ParameterTorbeTorAutoSuche), typeof(ParameterEnOceanDeviceEdit),
+            typeof(ParameterSingleError), typeof(ParameterCodeInput), typeof(ParameterScheduleShow),
+            typeof(ParameterScheduleEdit), typeof(ParameterScheduleCopy),
+        };
+
         private readonly Stack<ViewTypeViewModelBase> Verlauf = new Stack<ViewTypeViewModelBase>();
         private ViewTypeViewModelBase _currentView;
         private string _meldung;
@@ -88,7 +105,7 @@ namespace ValdeMex.ViewModel
         public static List<ParameterBase> LoadParameterConfiguration(string path)
         {
             XmlAttributes elements = new XmlAttributes();
-            foreach (Type t in typeof(ParameterBase).Assembly.GetTypes().Where(x => x.IsSubclassOf(typeof(ParameterBase)) && !x.IsAbstract))
+            foreach (Type t in ParameterTypes)
                 elements.XmlElements.Add(new XmlElementAttribute(t.Name, t));
             XmlAttributeOverrides overrides = new XmlAttributeOverrides();
             overrides.Add(typeof(Parameterkonfiguration), "Parameter", elements);
@@ -169,19 +186,23 @@ namespace ValdeMex.ViewModel
             if (CurrentView != null && CurrentView.Parameter != p)
                 Verlauf.Push(CurrentView);
             Refresh();
-            Type viewType = typeof(HomeViewTypeViewModel);
-            if (p != Home)
-            {
-                Type t = p.GetType();
-                while (!ViewTypes.ContainsKey(t)) t = t.BaseType;
-                viewType = ViewTypes[t];
-            }
+            Type viewType = p == Home ? typeof(HomeViewTypeViewModel) : ViewTypeOf(p.GetType());
             ParameterScheduleShow show = p as ParameterScheduleShow;
             if (show != null)
                 show.CreateGraphDataFromSchedule(show.ZeitprogrammAktuellerTag);
             ViewTypeViewModelBase view = (ViewTypeViewModelBase)Activator.CreateInstance(viewType);
             view.Parameter = p;
             CurrentView = view;
+        }
+
+        /// <summary>
+        /// Das ViewTypeViewModel des Typs, sonst das seiner nächsten Basisklasse.
+        /// </summary>
+        public static Type ViewTypeOf(Type parameterType)
+        {
+            while (!ViewTypes.ContainsKey(parameterType))
+                parameterType = parameterType.BaseType;
+            return ViewTypes[parameterType];
         }
 
         public void Back()
