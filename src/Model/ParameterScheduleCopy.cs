@@ -78,8 +78,8 @@ namespace ValdeMex.Model
             {
                 // Index layout: 3 bytes per segment, 4 segments per day (12 bytes), 7 days per
                 // season (84 bytes), and the second half of the buffer is the second season.
-                // Example: byte 99 is season 0 when the buffer is 168 bytes long, day 1, segment
-                // 0.
+                // Example: byte 99 is season 1 when the buffer is 168 bytes long, day 1, segment
+                // 1.
                 UInt32 segment = (i / 3) % 4;
                 UInt32 tag = (i / 12) % 7;
                 UInt32 jahreszeit = i / (UInt32)(ZPtempOut.Length / 2);
