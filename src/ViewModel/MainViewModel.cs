@@ -8,6 +8,7 @@ using GalaSoft.MvvmLight.Command;
 using HERMES.Interface;
 using ValdeMex.Generic;
 using ValdeMex.Model;
+using ValdeMex.Steuerelemente.Zeitprogramm;
 
 namespace ValdeMex.ViewModel
 {
@@ -234,10 +235,7 @@ namespace ValdeMex.ViewModel
                 enOcean.ParameterCommand = command;
             ParameterScheduleEdit zp = p as ParameterScheduleEdit;
             if (zp != null)
-            {
-                zp.StoreZp.Tag = zp.ZeitprogrammAktuellerTag;
-                zp.StoreZp.AuswahlTage = zp.AuswahlTageBoolean;
-            }
+                zp.StoreZp = new ZeitprogrammEdit { Tag = zp.ZeitprogrammAktuellerTag, AuswahlTage = zp.AuswahlTageBoolean };
             // Eco und Zentralbetrieb schreibt die Betriebsart nur im Sommer.
             ParameterVirtualMultiStateBetriebsart betriebsart = p as ParameterVirtualMultiStateBetriebsart;
             if (betriebsart != null && betriebsart.CheckEcoBeforeChange() && !betriebsart.IstSommer)

@@ -36,6 +36,11 @@ namespace ValdeMex.Tests
             return bytes;
         }
 
+        private static ParameterBase Konfiguriert(string name)
+        {
+            return MainViewModel.LoadParameterConfiguration("Parameterkonfiguration.xml").Single(x => x.Name == name);
+        }
+
         [Fact]
         public void Read_PutsBytesIntoSeasonDaySegment()
         {
@@ -72,7 +77,8 @@ namespace ValdeMex.Tests
         public void Edit_FromTheScreen_WritesOnlyTheSelectedDaysOfItsSeason()
         {
             Zaehlmuster();
-            var zp = new ParameterScheduleEdit { Name = "Zeitprogramm Sommer", GroupId = 1, ParaId = 549, StoreZp = new ZeitprogrammEdit(), ParameterStatesSelection = Auswahl(7, 2, 4) };
+            var zp = (ParameterScheduleEdit)Konfiguriert("Zeitprogramm Sommer bearbeiten");
+            zp.ParameterStatesSelection = Auswahl(7, 2, 4);
             var vm = new MainViewModel(Dev, new List<ParameterBase> { new ParameterGroup { Name = "Home", GroupId = 1 }, zp });
             vm.Open(zp);
             zp.AktuellesSegment1.StartZeit = 200;
@@ -92,11 +98,8 @@ namespace ValdeMex.Tests
         public void Copy_FromTheScreen_WritesTargetDaysOfBothSeasons()
         {
             Zaehlmuster();
-            var zp = new ParameterScheduleCopy
-            {
-                Name = "Tag kopieren Winter", GroupId = 1, ParaId = 549, StoreZp = new ZeitprogrammEdit(),
-                ParameterStatesSelection = Auswahl(7, 1), ParameterTargetSelection = Auswahl(14, 3, 10),
-            };
+            var zp = (ParameterScheduleCopy)Konfiguriert("Tag kopieren Winter");
+            zp.ParameterTargetSelection = Auswahl(14, 3, 10);
             var vm = new MainViewModel(Dev, new List<ParameterBase> { new ParameterGroup { Name = "Home", GroupId = 1 }, zp });
             vm.Open(zp);
             vm.Ok(null);
