@@ -236,13 +236,13 @@ namespace ValdeMex.ViewModel
             ParameterScheduleEdit zp = p as ParameterScheduleEdit;
             if (zp != null)
                 zp.StoreZp = new ZeitprogrammEdit { Tag = zp.ZeitprogrammAktuellerTag, AuswahlTage = zp.AuswahlTageBoolean };
-            // Eco und Zentralbetrieb schreibt die Betriebsart nur im Sommer.
-            ParameterVirtualMultiStateBetriebsart betriebsart = p as ParameterVirtualMultiStateBetriebsart;
-            if (betriebsart != null && betriebsart.CheckEcoBeforeChange() && !betriebsart.IstSommer)
-                Meldung = "Eco- und Zentralbetrieb sind nur im Sommer möglich.";
             ParameterScheduleCopy zpCopy = p as ParameterScheduleCopy;
             if (zpCopy != null)
                 zpCopy.StoreZp.AuswahlTargetTage = zpCopy.AuswahlZielTageBoolean;
+            // Eco und Zentralbetrieb schreibt die Betriebsart nur im Sommer.
+            ParameterVirtualMultiStateBetriebsart betriebsart = p as ParameterVirtualMultiStateBetriebsart;
+            Meldung = betriebsart != null && betriebsart.CheckEcoBeforeChange() && !betriebsart.IstSommer
+                ? "Eco- und Zentralbetrieb sind nur im Sommer möglich." : null;
             p.WriteToDevice(Device);
             Refresh();
             OkCommand.RaiseCanExecuteChanged();
