@@ -30,9 +30,9 @@ namespace HERMES.Interface
         public ushort ParameterID { get; private set; }
         public ushort SubIDCount { get { return (ushort)register.Length; } }
         public AccessMode AccessModes { get; private set; }
-        public Type DataType { get; private set; }
+        internal Type DataType { get; private set; }
         /// <summary>Integer values are shown as hex text (device IDs, type bytes).</summary>
-        public bool Hex { get; private set; }
+        internal bool Hex { get; private set; }
 
         /// <summary>The values of the last read, boxed as DataType.</summary>
         public object[] Data { get; private set; }
