@@ -47,6 +47,9 @@ namespace ValdeMex.Steuerelemente.Picker
             // it is appended. For example, "AB" with the caret at 1 plus "C" gives "ABC".
             string adjustedText = AdjustText(Text, e.Text);
             ValidateAndSetText(adjustedText);
+            // The binding puts the caret back to 0 when it sets the text; leave it after the text so
+            // the next character is appended.
+            Text.CaretIndex = Text.Text.Length;
             // Marking the input handled stops the TextBox from inserting the characters itself, so
             // its text changes only through SelectedText.
             e.Handled = true;
