@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using ValdeMex.Model;
+using ValdeMex.ViewModel;
 using Xunit;
 
 namespace ValdeMex.Tests
@@ -36,6 +37,24 @@ namespace ValdeMex.Tests
             Assert.Equal("Ein", bypass.Value);
             Assert.True(bypass.IsEnabled);
             Assert.True(bypass.CanSwitchState());
+        }
+
+        [Fact]
+        public void ConfiguredTests_SwitchZuluftOnAndOff_AndLeaveTheStartAddress()
+        {
+            List<ParameterBase> list = new List<ParameterBase> { new ParameterGroup { Name = "Home", GroupId = 1 } };
+            list.AddRange(MainViewModel.LoadParameterConfiguration("Parameterkonfiguration.xml").OfType<ParameterSchalttest>());
+            MainViewModel vm = new MainViewModel(Dev, list);
+            ParameterSchalttest zuluft = list.OfType<ParameterSchalttest>().Single(x => x.Identifier == "VentZuluft");
+            vm.Open(zuluft);
+
+            Assert.True(vm.OkCommand.CanExecute(null));
+            vm.OkCommand.Execute(null);
+            Assert.Equal("Ein", zuluft.Value);
+            Assert.True(vm.OkCommand.CanExecute(null));
+            vm.OkCommand.Execute(null);
+            Assert.Equal("Aus", zuluft.Value);
+            Assert.Equal(new[] { "0", "0", "0", "1" }, new[] { Unit(517), Unit(518), Unit(508), Unit(952) });
         }
 
         [Fact]
