@@ -189,7 +189,7 @@ namespace ValdeMex.ViewModel
             Refresh();
             Type viewType = p == Home ? typeof(HomeViewTypeViewModel) : ViewTypeOf(p.GetType());
             ParameterScheduleShow show = p as ParameterScheduleShow;
-            if (show != null)
+            if (show != null && !OhneTag(show))
                 show.CreateGraphDataFromSchedule(show.ZeitprogrammAktuellerTag);
             ViewTypeViewModelBase view = (ViewTypeViewModelBase)Activator.CreateInstance(viewType);
             view.Parameter = p;
@@ -217,7 +217,16 @@ namespace ValdeMex.ViewModel
         private bool CanOk(string command)
         {
             ParameterSchalttest schalttest = CurrentView.Parameter as ParameterSchalttest;
-            return schalttest == null || schalttest.CanSwitchState();
+            return (schalttest == null || schalttest.CanSwitchState()) && !OhneTag(CurrentView.Parameter);
+        }
+
+        /// <summary>
+        /// Ein Zeitprogramm ohne gewählten Tag hat keinen aktuellen Tag: kein Diagramm, kein OK.
+        /// </summary>
+        private static bool OhneTag(ParameterBase p)
+        {
+            ParameterScheduleEdit zp = p as ParameterScheduleEdit;
+            return zp != null && !zp.ParameterStatesSelection.Any(x => x.Selected);
         }
 
         /// <summary>

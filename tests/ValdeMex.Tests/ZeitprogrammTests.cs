@@ -95,6 +95,24 @@ namespace ValdeMex.Tests
         }
 
         [Fact]
+        public void NoDayTicked_KeepsTheScreensOpen_AndOkUnavailable()
+        {
+            var show = (ParameterScheduleShow)Konfiguriert("Zeitprogramm Winter anzeigen");
+            var edit = (ParameterScheduleEdit)Konfiguriert("Zeitprogramm Winter bearbeiten");
+            show.ParameterStatesSelection = Auswahl(7);
+            edit.ParameterStatesSelection = Auswahl(7);
+            var vm = new MainViewModel(Dev, new List<ParameterBase> { new ParameterGroup { Name = "Home", GroupId = 1 }, show, edit });
+            vm.Open(show);
+            vm.Open(edit);
+            Assert.False(vm.OkCommand.CanExecute(null));
+
+            // A day click opens the screen again.
+            edit.ParameterStatesSelection[3].Selected = true;
+            vm.Open(edit);
+            Assert.True(vm.OkCommand.CanExecute(null));
+        }
+
+        [Fact]
         public void Copy_FromTheScreen_WritesTargetDaysOfBothSeasons()
         {
             Zaehlmuster();
