@@ -84,9 +84,9 @@ namespace ValdeMex.Generic
                 FileName += "Inbetriebnahme ";
             else
                 FileName += "Wartung ";
-            // ToShortDateString follows the current culture, so the file name depends on the
-            // machine's date format.
-            FileName += DateTime.Now.ToShortDateString();
+            // The date in the name is dd.MM.yyyy on every system, as a short date with slashes
+            // would split the path into folders.
+            FileName += DateTime.Now.ToString("dd.MM.yyyy", System.Globalization.CultureInfo.InvariantCulture);
             FussZeilenText = FileName + ".pdf";
             // FileName holds the full path with no extension from here on. Both ".xml" and ".pdf"
             // are appended to it later.

@@ -68,11 +68,12 @@ namespace ValdeMex.Tests
         }
 
         [Fact]
-        public void Service_IsTitledAsMaintenance()
+        public void Service_IsTitledAsMaintenance_AndNamedWithTheGermanDateWhereTheShortDateHasSlashes()
         {
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
             string ordner = Erstelle(false);
             string pdf = Directory.GetFiles(ordner, "*.pdf").Single();
-            Assert.Contains("Wartung", Path.GetFileName(pdf));
+            Assert.Equal("KWL - 2301000123 - Wartung " + DateTime.Now.ToString("dd.MM.yyyy") + ".pdf", Path.GetFileName(pdf));
             Assert.Equal("Wartungsprotokoll KWL", PdfReader.Open(pdf, PdfDocumentOpenMode.Import).Info.Title);
         }
 
