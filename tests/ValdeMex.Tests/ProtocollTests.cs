@@ -29,9 +29,7 @@ namespace ValdeMex.Tests
             var abschluss = new ParameterInbetriebnahmeAbschluss { Name = "Protokoll", GroupId = 5, ExcludedFromProtocoll = true, IstInbetriebnahme = inbetriebnahme, Notizen = "Filter\r\ngewechselt" };
             abschluss.Projekt.Bezeichnung = "Haus Berg";
             abschluss.Kunde.Name = "Berg";
-            var liste = new List<ParameterBase>
-            {
-                new ParameterGroup { Name = "Home", GroupId = 1 },
+            var vm = Start(
                 new ParameterGroup { Name = "Istwerte", GroupId = 3, BaseGroupId = 1 },
                 new ParameterGroup { Name = "Temperaturen", GroupId = 30, BaseGroupId = 3 },
                 new ReadOnlyParameterFloat { Name = "Zulufttemperatur", GroupId = 30, ParaId = 553, Format = "{0:0.0} °C" },
@@ -40,9 +38,7 @@ namespace ValdeMex.Tests
                 new ParameterFloat { Name = "Luftmenge Stufe 1", GroupId = 40, ParaId = 400, Format = "{0} m³/h" },
                 new ParameterGroup { Name = "Gerät", GroupId = 41, BaseGroupId = 40 },
                 new ReadOnlyParameterString { Name = "Gerätename", GroupId = 41, ParaId = 97 },
-                abschluss,
-            };
-            var vm = new MainViewModel(Dev, liste);
+                abschluss);
             vm.Open(abschluss);
             string ordner = Path.Combine(Path.GetTempPath(), "ValdeMex-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(ordner);

@@ -42,10 +42,9 @@ namespace ValdeMex.Tests
         [Fact]
         public void ConfiguredTests_SwitchZuluftOnAndOff_AndLeaveTheStartAddress()
         {
-            List<ParameterBase> list = new List<ParameterBase> { new ParameterGroup { Name = "Home", GroupId = 1 } };
-            list.AddRange(MainViewModel.LoadParameterConfiguration("Parameterkonfiguration.xml").OfType<ParameterSchalttest>());
-            MainViewModel vm = new MainViewModel(Dev, list);
-            ParameterSchalttest zuluft = list.OfType<ParameterSchalttest>().Single(x => x.Identifier == "VentZuluft");
+            ParameterSchalttest[] tests = MainViewModel.LoadParameterConfiguration("Parameterkonfiguration.xml").OfType<ParameterSchalttest>().ToArray();
+            MainViewModel vm = Start(tests);
+            ParameterSchalttest zuluft = tests.Single(x => x.Identifier == "VentZuluft");
             vm.Open(zuluft);
 
             Assert.True(vm.OkCommand.CanExecute(null));

@@ -1,7 +1,10 @@
+using System.Collections.Generic;
 using System.Globalization;
 using System.Threading;
 using HERMES.Interface;
 using ValdeMex.Generic;
+using ValdeMex.Model;
+using ValdeMex.ViewModel;
 
 namespace ValdeMex.Tests
 {
@@ -18,6 +21,14 @@ namespace ValdeMex.Tests
             Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
             Dev = Device.ReadFromFile("KWL_Simulation.xml");
             Crawler = new ParameterCrawler(Dev);
+        }
+
+        /// <summary>The start's view model on this unit, with a home group and the given items.</summary>
+        protected MainViewModel Start(params ParameterBase[] items)
+        {
+            List<ParameterBase> list = new List<ParameterBase> { new ParameterGroup { Name = "Home", GroupId = 1 } };
+            list.AddRange(items);
+            return new MainViewModel(Dev, list);
         }
 
         /// <summary>The unit's current text of a register, read afresh.</summary>

@@ -16,13 +16,6 @@ namespace ValdeMex.Tests
     {
         private static readonly List<ParameterBase> Konfiguration = MainViewModel.LoadParameterConfiguration("Parameterkonfiguration.xml");
 
-        private MainViewModel Start(params ParameterBase[] items)
-        {
-            List<ParameterBase> list = new List<ParameterBase> { new ParameterGroup { Name = "Home", GroupId = 1 } };
-            list.AddRange(items);
-            return new MainViewModel(Dev, list);
-        }
-
         [Fact]
         public void Configuration_HoldsEveryJobsEntry_AndEachOpensItsViewType()
         {

@@ -79,7 +79,7 @@ namespace ValdeMex.Tests
             Zaehlmuster();
             var zp = (ParameterScheduleEdit)Konfiguriert("Zeitprogramm Sommer bearbeiten");
             zp.ParameterStatesSelection = Auswahl(7, 2, 4);
-            var vm = new MainViewModel(Dev, new List<ParameterBase> { new ParameterGroup { Name = "Home", GroupId = 1 }, zp });
+            var vm = Start(zp);
             vm.Open(zp);
             zp.AktuellesSegment1.StartZeit = 200;
             vm.Ok(null);
@@ -101,7 +101,7 @@ namespace ValdeMex.Tests
             var edit = (ParameterScheduleEdit)Konfiguriert("Zeitprogramm Winter bearbeiten");
             show.ParameterStatesSelection = Auswahl(7);
             edit.ParameterStatesSelection = Auswahl(7);
-            var vm = new MainViewModel(Dev, new List<ParameterBase> { new ParameterGroup { Name = "Home", GroupId = 1 }, show, edit });
+            var vm = Start(show, edit);
             vm.Open(show);
             vm.Open(edit);
             Assert.False(vm.OkCommand.CanExecute(null));
@@ -118,7 +118,7 @@ namespace ValdeMex.Tests
             Zaehlmuster();
             var zp = (ParameterScheduleCopy)Konfiguriert("Tag kopieren Winter");
             zp.ParameterTargetSelection = Auswahl(14, 3, 10);
-            var vm = new MainViewModel(Dev, new List<ParameterBase> { new ParameterGroup { Name = "Home", GroupId = 1 }, zp });
+            var vm = Start(zp);
             vm.Open(zp);
             vm.Ok(null);
 
