@@ -104,6 +104,7 @@ namespace ValdeMex.Generic
             }
             CreateProjectSettingsPages();
             CreateProjectActualValuesPages();
+            MyGfx.Dispose();
             SavePdfFile(FileName);
         }
         private void CreateDatasetFile(HERMES.Interface.Device dev, string FilenameWithoutExtension)
@@ -300,6 +301,7 @@ namespace ValdeMex.Generic
         /// </summary>
         private void CreateProjectActualValuesPages()
         {
+            MyGfx.Dispose();
             CreateNewPage();
             CreateGraphic();
 
@@ -458,7 +460,7 @@ namespace ValdeMex.Generic
             TextPosLine += 285;
             MyLineRectangle = new Rectangle(TextPosLine, TextPosTop, 285, 20);
             MyGfx.DrawRectangle(MyPens[1], MyLineRectangle);
-            if (p.IsElementEnabled || p.IsElementEnabledStyle)
+            if ((p.IsElementEnabled || p.IsElementEnabledStyle) && p.Value != null)
                 MyGfx.DrawString(p.Value, MyFonts[5], XBrushes.Black, new XRect(TextPosLine + 2, TextPosTop + 5, 285, 20), XStringFormats.TopLeft);
             else
                 MyGfx.DrawString("-", MyFonts[5], XBrushes.Black, new XRect(TextPosLine + 2, TextPosTop + 5, 285, 20), XStringFormats.TopLeft);

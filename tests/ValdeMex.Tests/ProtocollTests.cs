@@ -33,6 +33,8 @@ namespace ValdeMex.Tests
                 new ParameterGroup { Name = "Istwerte", GroupId = 3, BaseGroupId = 1 },
                 new ParameterGroup { Name = "Temperaturen", GroupId = 30, BaseGroupId = 3 },
                 new ReadOnlyParameterFloat { Name = "Zulufttemperatur", GroupId = 30, ParaId = 553, Format = "{0:0.0} °C" },
+                // The unit has no register 999, so this actual value reads null and shows "-".
+                new ReadOnlyParameterString { Name = "Zusatzmodul", GroupId = 30, ParaId = 999 },
                 new ParameterGroup { Name = "Einstellungen", GroupId = 4, BaseGroupId = 1 },
                 new ParameterGroup { Name = "Lüftung", GroupId = 40, BaseGroupId = 4 },
                 new ParameterFloat { Name = "Luftmenge Stufe 1", GroupId = 40, ParaId = 400, Format = "{0} m³/h" },
