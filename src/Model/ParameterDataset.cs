@@ -145,7 +145,7 @@ namespace ValdeMex.Model
             Device devFromFile = Device.ReadFromFile(Filename);
             double progressStep = 0;
 
-            if (devFromFile.Parameters.Count > 0)
+            if (devFromFile != null && devFromFile.Parameters.Count > 0)
             {
                 // Each parameter advances the bar by an equal share. For example, 40 parameters
                 // give 2.5 per step. With an empty file the step stays 0.

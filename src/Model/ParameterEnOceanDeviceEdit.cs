@@ -449,9 +449,9 @@ namespace ValdeMex.Model
             if (count > 0)
             {
                 string sId = crawler.RawValue(987, SubId);
-                // Convert.ToUInt32 throws on text that is not hex, unlike the TryParse used
-                // elsewhere; the exception is not caught here and propagates.
-                UInt32 Id = Convert.ToUInt32(sId, 16);
+                // Text that is not hex gives 0, so the slot shows FallbackValue.
+                UInt32 Id = 0;
+                UInt32.TryParse(sId, System.Globalization.NumberStyles.HexNumber, null, out Id);
                 if (Id != 0)
                 {
                     return String.Format("Geräte-ID: {0}", sId);
@@ -468,7 +468,8 @@ namespace ValdeMex.Model
             if (count > 0)
             {
                 string s_type = crawler.RawValue(995, SubId);
-                byte type = Convert.ToByte(s_type, 16);
+                byte type = 0;
+                byte.TryParse(s_type, System.Globalization.NumberStyles.HexNumber, null, out type);
                 var m1 = ((uint)type & 0x0F);
                 var m2 = (((uint)type >> 4) & 0x0F);
                 // Nibble values 7 and above are outside the known types, so the whole type text is

@@ -32,8 +32,7 @@ namespace ValdeMex.Model
                 float.TryParse(RawValue, out result);
                 // InputValue is seeded with the value rounded to an integer. Convert rounds halves
                 // to even, so 2.5 becomes 2 and 3.5 becomes 4.
-                if(result < 0) result2 = Convert.ToInt16(result);
-                else result2 = Convert.ToUInt16(result);
+                result2 = Convert.ToInt32(result);
                 InputValue = result2.ToString();
                 return string.Format(Format, result); 
             }
@@ -204,24 +203,23 @@ namespace ValdeMex.Model
                         }
                         else
                         {
-                            // For values of zero or below, the integer part is already floored. A
-                            // low fraction therefore subtracts one more whole degree. For example,
-                            // -3.3 has fraction bits 0x8000 and ends as -3.5.
+                            // For values of zero or below, the integer part is already floored, so
+                            // the fraction rounds as above. For example, -3.3 has fraction bits
+                            // 0x8000 and ends as -3.5, and -3.9 has 0x0000 and ends as -4.0.
                             switch (tempOutF & 0xC000)
                             {
                                 case 0x0000:
                                     tempOutF = 0x0000;
-                                    tempIn-=0x10000;
                                     break;
                                 case 0x4000:
                                     tempOutF = 0x8000;
-                                    tempIn-=0x10000;
                                     break;
                                 case 0x8000:
                                     tempOutF = 0x8000;
                                     break;
                                 case 0xC000:
                                     tempOutF = 0x0000;
+                                    tempIn+=0x10000;
                                     break;
                                 default:
                                     break;

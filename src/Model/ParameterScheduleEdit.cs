@@ -34,9 +34,12 @@ namespace ValdeMex.Model
         {
             get
             {
-                // At least one state must be selected. Its key is the day index from 0 to 6. Names
-                // containing "Winter" use season 0, all others season 1.
+                // The first selected state's key is the day index from 0 to 6; with none selected
+                // there is no current day. Names containing "Winter" use season 0, all others
+                // season 1.
                 var AktuellerTag = ParameterStatesSelection.FirstOrDefault(x => x.Selected);
+                if (AktuellerTag == null)
+                    return null;
                 uint iTag;
                 uint.TryParse(AktuellerTag.Key, out iTag);
                 if (Name.Contains("Winter"))
@@ -127,13 +130,13 @@ namespace ValdeMex.Model
             }
         }
 
-        public ZeitProgrammSegment AktuellesSegment1 { get { return ZeitprogrammAktuellerTag.Segment[0]; } }
+        public ZeitProgrammSegment AktuellesSegment1 { get { return ZeitprogrammAktuellerTag?.Segment[0]; } }
 
-        public ZeitProgrammSegment AktuellesSegment2 { get { return ZeitprogrammAktuellerTag.Segment[1]; } }
+        public ZeitProgrammSegment AktuellesSegment2 { get { return ZeitprogrammAktuellerTag?.Segment[1]; } }
 
-        public ZeitProgrammSegment AktuellesSegment3 { get { return ZeitprogrammAktuellerTag.Segment[2]; } }
+        public ZeitProgrammSegment AktuellesSegment3 { get { return ZeitprogrammAktuellerTag?.Segment[2]; } }
 
-        public ZeitProgrammSegment AktuellesSegment4 { get { return ZeitprogrammAktuellerTag.Segment[3]; } }
+        public ZeitProgrammSegment AktuellesSegment4 { get { return ZeitprogrammAktuellerTag?.Segment[3]; } }
 
         public override void ReadFromDevice(Device dev, ParameterCrawler crawler)
         {

@@ -217,8 +217,9 @@ namespace ValdeMex.Model
         public override void ReadFromDevice(HERMES.Interface.Device dev, ParameterCrawler crawler)
         {
             // Both strings are built before anything is touched on the UI thread. CreateNameString
-            // also assigns RawValue for HomeBetriebsart and HomeLuftstufe, so RawValue may already
-            // be set at the comparison below.
+            // also assigns RawValue for HomeBetriebsart and HomeLuftstufe, so the comparison below
+            // uses the value from before the read.
+            string OldRawV = this.RawValue;
             string RawV = CreateValueString(Identifier, crawler);
             string Name = CreateNameString(Identifier, crawler);
 
@@ -229,7 +230,7 @@ namespace ValdeMex.Model
                     // RawValue is assigned through the dispatcher because bound properties must
                     // change on the UI thread; VirtualValue is raised by hand because it derives
                     // from RawValue.
-                    if (this.RawValue != RawV)
+                    if (OldRawV != RawV)
                     {
                         Application.Current.Dispatcher.Invoke(new Func<string>(() => this.RawValue = RawV));
                         OnPropertyChanged("VirtualValue");

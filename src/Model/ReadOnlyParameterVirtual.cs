@@ -162,9 +162,10 @@ namespace ValdeMex.Model
             if(iEnOceanCount > 0)
             {
                 string EnOceanDeviceNumber = crawler.RawValue(987, SubId);
-                // Parses the device number as hex and throws if the text is not valid hex, since
-                // Convert is used instead of TryParse. A number of 0 means an empty slot.
-                UInt32 iEnOceanDeviceNumber = Convert.ToUInt32(EnOceanDeviceNumber,16);
+                // Parses the device number as hex; text that is not valid hex gives 0. A number of
+                // 0 means an empty slot.
+                UInt32 iEnOceanDeviceNumber = 0;
+                UInt32.TryParse(EnOceanDeviceNumber, System.Globalization.NumberStyles.HexNumber, null, out iEnOceanDeviceNumber);
                 if(iEnOceanDeviceNumber != 0)
                 {
                     return  string.Format("Geräte-ID: {0}",EnOceanDeviceNumber);
@@ -233,9 +234,10 @@ namespace ValdeMex.Model
             if(iEnOceanCount > 0)
             {
                 string EnOceanDeviceType = crawler.RawValue(995, SubId);
-                // The type byte is parsed as hex and throws on text that is not valid hex. The low
+                // The type byte is parsed as hex; text that is not valid hex gives 0. The low
                 // nibble is the first type and the high nibble the second.
-                byte bEnOceanDeviceType = Convert.ToByte(EnOceanDeviceType, 16);
+                byte bEnOceanDeviceType = 0;
+                byte.TryParse(EnOceanDeviceType, System.Globalization.NumberStyles.HexNumber, null, out bEnOceanDeviceType);
                 UInt32 unteres_Halbbyte = (UInt32)(bEnOceanDeviceType) & 0xf;
                 UInt32 oberes_Halbbyte = ((UInt32)(bEnOceanDeviceType) >> 4) & 0x0f;
 

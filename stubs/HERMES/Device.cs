@@ -51,10 +51,16 @@ namespace HERMES.Interface
             root.Save(path);
         }
 
+        /// <summary>
+        /// Gives null for a file that is not XML, so it cannot be loaded as a dataset.
+        /// </summary>
         public static Device ReadFromFile(string path)
         {
             Device dev = new Device();
-            foreach (XElement e in XElement.Load(path).Elements("Parameter"))
+            XElement root;
+            try { root = XElement.Load(path); }
+            catch (System.Xml.XmlException) { return null; }
+            foreach (XElement e in root.Elements("Parameter"))
             {
                 ushort id = (ushort)(int)e.Attribute("Id");
                 Type type = Type.GetType("System." + (string)e.Attribute("Type"), true);

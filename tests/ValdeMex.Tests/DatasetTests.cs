@@ -25,8 +25,15 @@ namespace ValdeMex.Tests
             string pfad = Path.Combine(Path.GetTempPath(), "ValdeMex-Datensatz.xml");
             datei.WriteToFile(pfad);
 
+            string keinDatensatz = Path.Combine(Path.GetTempPath(), "ValdeMex-KeinDatensatz.txt");
+            File.WriteAllText(keinDatensatz, "kein Datensatz");
+
             var p = new ParameterDataset { ProgressMax = 100 };
-            typeof(ParameterDataset).GetMethod("WriteDatasetToDevice", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(p, new object[] { Dev, pfad });
+            MethodInfo schreibe = typeof(ParameterDataset).GetMethod("WriteDatasetToDevice", BindingFlags.NonPublic | BindingFlags.Instance);
+            // A file that cannot be loaded writes nothing.
+            schreibe.Invoke(p, new object[] { Dev, keinDatensatz });
+            Assert.Equal("120", Unit(400));
+            schreibe.Invoke(p, new object[] { Dev, pfad });
 
             Assert.Equal("222", Unit(400));
             Assert.Equal("Aus der Datei", Unit(97));

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Reflection;
+using HERMES.Interface;
 using ValdeMex.Model;
 using Xunit;
 
@@ -86,6 +88,25 @@ namespace ValdeMex.Tests
             p.Measurement1Type = 2;
             Assert.Equal("Temperatur [°C]", p.Measurement1String);
             Assert.Equal("00000000", p.DeviceIdString);
+        }
+
+        [Fact]
+        public void EnOcean_SlotWithEmptyIdAndType_ShowsTheFallbackAndNoType()
+        {
+            Dev.Parameters[987] = new Parameter(987, typeof(string), AccessMode.ReadUser, false, new object[] { "" });
+            Dev.Parameters[995] = new Parameter(995, typeof(string), AccessMode.ReadUser, false, new object[] { "" });
+            var edit = new ParameterEnOceanDeviceEdit { FallbackValue = "EnOcean-Gerät 1" };
+            var ist = new ReadOnlyParameterVirtual { FallbackValue = "EnOcean-Gerät 1" };
+            foreach (object p in new object[] { edit, ist })
+            {
+                Assert.Equal("EnOcean-Gerät 1", Slot(p, "CreateActNameStringEnOcean"));
+                Assert.Equal("Typ:", Slot(p, "CreateActValueStringEnOcean"));
+            }
+        }
+
+        private object Slot(object p, string method)
+        {
+            return p.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(p, new object[] { Crawler, (ushort)0 });
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using ValdeMex.Model;
 using Xunit;
 
@@ -18,6 +19,21 @@ namespace ValdeMex.Tests
             p.IsElementEnabledStyle = false;
             Assert.Equal("", p.Value);
             Assert.Equal("", p.InputValue);
+        }
+
+        [Fact]
+        public void HomeTemperatur_RoundsTheOutdoorTemperatureToTheNearestHalfDegree()
+        {
+            var p = new ParameterVirtualFloat { Identifier = "HomeTemperatur", Format = "{0:0.0} °C" };
+            MethodInfo name = typeof(ParameterVirtualFloat).GetMethod("CreateNameString", BindingFlags.NonPublic | BindingFlags.Instance);
+            // One value per quarter of the fraction, above and below zero.
+            var erwartet = new Dictionary<float, string> { { 21.3f, "21,5 °C" }, { 21.8f, "22,0 °C" }, { 0f, "0,0 °C" }, { -3.9f, "-4,0 °C" }, { -3.7f, "-3,5 °C" }, { -3.3f, "-3,5 °C" }, { -3.2f, "-3,0 °C" } };
+            foreach (var t in erwartet)
+            {
+                Dev.Parameters[552].WriteToDevice(t.Key);
+                Dev.Parameters[552].ReadFromDevice();
+                Assert.Equal(t.Value, name.Invoke(p, new object[] { p.Identifier, Crawler }));
+            }
         }
 
         [Fact]

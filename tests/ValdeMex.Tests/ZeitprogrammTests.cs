@@ -105,6 +105,8 @@ namespace ValdeMex.Tests
             vm.Open(show);
             vm.Open(edit);
             Assert.False(vm.OkCommand.CanExecute(null));
+            Assert.Null(edit.ZeitprogrammAktuellerTag);
+            Assert.Null(edit.AktuellesSegment1);
 
             // A day click opens the screen again.
             edit.ParameterStatesSelection[3].Selected = true;
