@@ -41,7 +41,7 @@ namespace ValdeMex.Steuerelemente.Picker
             SelectedEEpProperty = DependencyProperty.Register("SelectedEEp", typeof(byte), typeof(EepSinglePicker), new UIPropertyMetadata((byte)0, new PropertyChangedCallback(SelectedEEpPropertyChanged), new CoerceValueCallback(ForceValidSelectedEEp)));
             DisplaySelectedEEpProperty = DependencyProperty.Register("DisplaySelectedEEp", typeof(string), typeof(EepSinglePicker));
 
-            SelectedEEpChangedEvent = EventManager.RegisterRoutedEvent("SelectedEEpChanged", RoutingStrategy.Bubble, typeof(EEpSelectedChangedEventHandler), typeof(EepSinglePicker));
+            SelectedEEpChangedEvent = EventManager.RegisterRoutedEvent("SelectedEEpChanged", RoutingStrategy.Bubble, typeof(EEpSingleSelectedChangedEventHandler), typeof(EepSinglePicker));
 
             DefaultStyleKeyProperty.OverrideMetadata(typeof(EepSinglePicker), new FrameworkPropertyMetadata(typeof(EepSinglePicker)));
         }
@@ -99,7 +99,7 @@ namespace ValdeMex.Steuerelemente.Picker
                 try
                 {
                     byte b = 0;
-                    if (Byte.TryParse(txt, out b))
+                    if (Byte.TryParse(txt, System.Globalization.NumberStyles.HexNumber, null, out b))
                     {
                         if (b != SelectedEEp)
                             SelectedEEp = b;
@@ -130,13 +130,14 @@ namespace ValdeMex.Steuerelemente.Picker
             byte newEEp = (byte)e.NewValue;
             byte oldEEp = (byte)e.OldValue;
 
-            if (eep.SelectedEEp != newEEp)
-                eep.SelectedEEp = newEEp;
+            // A binding sets the value without the CLR setter, so the display is refreshed here;
+            // SetValue on SelectedEEp itself would replace a one-way binding.
+            eep.SetValue(DisplaySelectedEEpProperty, newEEp.ToString("X2"));
         }
 
         #endregion
         #region SelectedEEpChanged
-        public event EEpSelectedChangedEventHandler SelectedEEpChanged
+        public event EEpSingleSelectedChangedEventHandler SelectedEEpChanged
         {
             add { AddHandler(SelectedEEpChangedEvent, value); }
             remove { RemoveHandler(SelectedEEpChangedEvent, value); }

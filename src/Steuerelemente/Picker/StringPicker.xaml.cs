@@ -84,9 +84,9 @@ namespace ValdeMex.Steuerelemente.Picker
                 string txt = value;
                 try
                 {
-                    // Input longer than 20 characters is ignored as a whole and leaves both
+                    // Input longer than 21 characters is ignored as a whole and leaves both
                     // properties unchanged.
-                    if (txt.Length > 20)
+                    if (txt.Length > 21)
                         return;
                     if (txt != SelectedText)
                         SelectedText = txt;
@@ -109,7 +109,7 @@ namespace ValdeMex.Steuerelemente.Picker
             if (selectedText == null)
                 selectedText = "";
             if (selectedText.Length > 21)
-                selectedText = selectedText.Remove(selectedText.Length - 1);
+                selectedText = selectedText.Remove(21);
             return selectedText;
         }
 
@@ -119,6 +119,8 @@ namespace ValdeMex.Steuerelemente.Picker
             StringPicker picker = (StringPicker)sender;
             string newText = (string)e.NewValue;
             string oldText = (string)e.OldValue;
+            // A binding sets the text without the CLR setter, so the display is refreshed here.
+            picker.SetValue(DisplaySelectedTextProperty, newText);
         }
 
         #endregion
@@ -140,8 +142,8 @@ namespace ValdeMex.Steuerelemente.Picker
             if (textBox.Text.Length == 21)
             {
                 if (textBox.CaretIndex == 0)
-                    return newText + textBox.Text[1];
-                return textBox.Text[0] + newText;
+                    return newText + textBox.Text.Substring(1);
+                return textBox.Text.Substring(0, 20) + newText;
             }
             else
                 return textBox.CaretIndex == 0 ? newText + textBox.Text : textBox.Text + newText;
