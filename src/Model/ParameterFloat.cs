@@ -176,54 +176,28 @@ namespace ValdeMex.Model
                         float.TryParse(crawler.RawValue(552, 0), out tempOut);  //Parameter"Außenluft-Temperatur"
                         int temp = (int)(tempOut * 65536);
                         // The mask floors toward minus infinity, so -3.3 gives an integer part of
-                        // -4 and a fraction of 0xB333.
+                        // -4 and a fraction of 0xB333, and the same rounding serves values of zero
+                        // and below: -3.3 ends as -3.5 and -3.9 as -4.0.
                         int tempIn= (int)(temp & 0xFFFF0000);
                         int tempOutF = (int)(temp & 0xFFFF);
                         
-                        if (tempOut > 0)
+                        switch (tempOutF & 0xC000)
                         {
-                            switch (tempOutF & 0xC000)
-                            {
-                                case 0x0000:
-                                    tempOutF = 0;
-                                    break;
-                                case 0x4000:
-                                    tempOutF = 0x8000;
-                                    break;
-                                case 0x8000:
-                                    tempOutF = 0x8000;
-                                    break;
-                                case 0xC000:
-                                    tempOutF = 0;
-                                    tempIn+=0x10000;
-                                    break;
-                                default:
-                                    break;
-                            }
-                        }
-                        else
-                        {
-                            // For values of zero or below, the integer part is already floored, so
-                            // the fraction rounds as above. For example, -3.3 has fraction bits
-                            // 0x8000 and ends as -3.5, and -3.9 has 0x0000 and ends as -4.0.
-                            switch (tempOutF & 0xC000)
-                            {
-                                case 0x0000:
-                                    tempOutF = 0x0000;
-                                    break;
-                                case 0x4000:
-                                    tempOutF = 0x8000;
-                                    break;
-                                case 0x8000:
-                                    tempOutF = 0x8000;
-                                    break;
-                                case 0xC000:
-                                    tempOutF = 0x0000;
-                                    tempIn+=0x10000;
-                                    break;
-                                default:
-                                    break;
-                            }
+                            case 0x0000:
+                                tempOutF = 0;
+                                break;
+                            case 0x4000:
+                                tempOutF = 0x8000;
+                                break;
+                            case 0x8000:
+                                tempOutF = 0x8000;
+                                break;
+                            case 0xC000:
+                                tempOutF = 0;
+                                tempIn+=0x10000;
+                                break;
+                            default:
+                                break;
                         }
                         tempOut = (((int)tempIn+(int)tempOutF)/65536.0f);
                         return ((string.Format(Format, tempOut)));
