@@ -226,7 +226,7 @@ namespace ValdeMex.ViewModel
         private static bool OhneTag(ParameterBase p)
         {
             ParameterScheduleEdit zp = p as ParameterScheduleEdit;
-            return zp != null && !zp.ParameterStatesSelection.Any(x => x.Selected);
+            return zp != null && zp.ZeitprogrammAktuellerTag == null;
         }
 
         /// <summary>
