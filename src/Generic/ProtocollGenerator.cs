@@ -9,6 +9,7 @@ using PdfSharp.Drawing;
 using Rectangle = PdfSharp.Drawing.XRect;
 using XFontStyle = PdfSharp.Drawing.XFontStyleEx;
 using ValdeMex.Model;
+using static ValdeMex.Generic.ScreenDimensions_e;
 
 namespace ValdeMex.Generic
 {
@@ -53,7 +54,7 @@ namespace ValdeMex.Generic
             ConnectedDevice = dev;
             StoreDirectory = FolderPath;
             ElementList = new List<ParameterBase>();
-            TextPosLine = 10;
+            TextPosLine = (int)MY_LINE_START;
             MyDocument = new PdfDocument();
             pAbschlussInfo = pAbschluss;
             // PDFsharp 6 nimmt die Windows-Schriften nur auf ausdrücklichen Wunsch.
@@ -157,56 +158,56 @@ namespace ValdeMex.Generic
 
             // The three header boxes are 135 + 300 + 135 = 570 wide. They start at x = 10 and end
             // at 580.
-            Rectangle frInbetriebnahmeTyp = new Rectangle(TextPosLine, TextPosTop, 135, 50);
-            TextPosLine += 135;
-            Rectangle frDeviceName = new Rectangle(TextPosLine, TextPosTop, 300, 50);
-            TextPosLine += 300;
-            Rectangle frDatum = new Rectangle(TextPosLine, TextPosTop, 135, 50);
-            TextPosLine += 135;
+            Rectangle frInbetriebnahmeTyp = new Rectangle(TextPosLine, TextPosTop, (int)MY_RECT_UPPER_LEFT_WIDTH, (int)MY_RECT_UPPER_LEFT_HEIGHT);
+            TextPosLine += (int)MY_RECT_UPPER_LEFT_WIDTH;
+            Rectangle frDeviceName = new Rectangle(TextPosLine, TextPosTop, (int)MY_RECT_UPPER_MIDDLE_WIDTH, (int)MY_RECT_UPPER_MIDDLE_HEIGHT);
+            TextPosLine += (int)MY_RECT_UPPER_MIDDLE_WIDTH;
+            Rectangle frDatum = new Rectangle(TextPosLine, TextPosTop, (int)MY_RECT_UPPER_RIGHT_WIDTH, (int)MY_RECT_UPPER_RIGHT_HEIGHT);
+            TextPosLine += (int)MY_RECT_UPPER_RIGHT_WIDTH;
             MyGfx.DrawRectangle(MyPens[1], frInbetriebnahmeTyp);
             MyGfx.DrawRectangle(MyPens[1], frDeviceName);
             MyGfx.DrawRectangle(MyPens[1], frDatum);
             // The header texts use fixed x positions rather than TextPosLine, so they must be
             // moved by hand if the box widths change.
-            MyGfx.DrawString(InbetriebnahmeTyp, MyFonts[4], XBrushes.Black, new XRect(135, TextPosTop, 300, 25), XStringFormats.BottomCenter);
-            TextPosTop += 20;
-            MyGfx.DrawString(DeviceName, MyFonts[0], XBrushes.Black, new XRect(135, TextPosTop, 300, 25), XStringFormats.BottomCenter);
-            MyGfx.DrawString("Datum", MyFonts[0], XBrushes.Black, new XRect(435, TextPosTop, 135, 25), XStringFormats.TopCenter);
-            MyGfx.DrawString(DateTime.Now.ToShortDateString(), MyFonts[0], XBrushes.Black, new XRect(435, TextPosTop, 135, 25), XStringFormats.BottomCenter);
-            TextPosTop += 40;
-            TextPosLine = 10;
-            MyGfx.DrawString("Projektdaten:", MyFonts[0], XBrushes.Black, new XRect(10, TextPosTop, 285, 20), XStringFormats.TopLeft);
-            TextPosTop += 15;
-            Rectangle fr = new Rectangle(TextPosLine, TextPosTop, 285, 20);
+            MyGfx.DrawString(InbetriebnahmeTyp, MyFonts[4], XBrushes.Black, new XRect(135, TextPosTop, (int)MY_RECT_UPPER_MIDDLE_WIDTH, 25), XStringFormats.BottomCenter);
+            TextPosTop += (int)MY_LINE_SPACE;
+            MyGfx.DrawString(DeviceName, MyFonts[0], XBrushes.Black, new XRect(135, TextPosTop, (int)MY_RECT_UPPER_MIDDLE_WIDTH, 25), XStringFormats.BottomCenter);
+            MyGfx.DrawString("Datum", MyFonts[0], XBrushes.Black, new XRect(435, TextPosTop, (int)MY_RECT_UPPER_RIGHT_WIDTH, 25), XStringFormats.TopCenter);
+            MyGfx.DrawString(DateTime.Now.ToShortDateString(), MyFonts[0], XBrushes.Black, new XRect(435, TextPosTop, (int)MY_RECT_UPPER_RIGHT_WIDTH, 25), XStringFormats.BottomCenter);
+            TextPosTop += (int)MY_BLOCK_SPACE;
+            TextPosLine = (int)MY_LINE_START;
+            MyGfx.DrawString("Projektdaten:", MyFonts[0], XBrushes.Black, new XRect((int)MY_LINE_START, TextPosTop, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT), XStringFormats.TopLeft);
+            TextPosTop += (int)MY_HEADING_SPACE;
+            Rectangle fr = new Rectangle(TextPosLine, TextPosTop, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT);
             MyGfx.DrawRectangle(MyPens[1], fr);
-            MyGfx.DrawString("Bezeichnung: " + pAbschlussInfo.Projekt.Bezeichnung, MyFonts[5], XBrushes.Black, new XRect(12, TextPosTop + 5, 285, 20), XStringFormats.TopLeft);
-            TextPosLine += 285;
-            fr = new Rectangle(TextPosLine, TextPosTop, 285, 20);
+            MyGfx.DrawString("Bezeichnung: " + pAbschlussInfo.Projekt.Bezeichnung, MyFonts[5], XBrushes.Black, new XRect(12, TextPosTop + 5, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT), XStringFormats.TopLeft);
+            TextPosLine += (int)MY_RECT_HALF_LINE;
+            fr = new Rectangle(TextPosLine, TextPosTop, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT);
             MyGfx.DrawRectangle(MyPens[1], fr);
-            MyGfx.DrawString("Nummer: " + pAbschlussInfo.Projekt.Nummer, MyFonts[5], XBrushes.Black, new XRect(TextPosLine + 2, TextPosTop + 5, 285, 20), XStringFormats.TopLeft);
+            MyGfx.DrawString("Nummer: " + pAbschlussInfo.Projekt.Nummer, MyFonts[5], XBrushes.Black, new XRect(TextPosLine + (int)MY_LETTER_SPACE, TextPosTop + 5, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT), XStringFormats.TopLeft);
             // Each AddProjectInfo call moves TextPosTop down by 40 + 15 + 4 × 20 = 135 points.
             AddProjectInfo("Planer", pAbschlussInfo.Planer);
             AddProjectInfo("Installateur", pAbschlussInfo.Installateur);
             AddProjectInfo("Kunde", pAbschlussInfo.Kunde);
-            TextPosTop += 40;
-            TextPosLine = 10;
-            MyGfx.DrawString("Gerätedaten:", MyFonts[0], XBrushes.Black, new XRect(10, TextPosTop, 285, 20), XStringFormats.TopLeft);
-            TextPosTop += 15;
-            fr = new Rectangle(TextPosLine, TextPosTop, 285, 20);
+            TextPosTop += (int)MY_BLOCK_SPACE;
+            TextPosLine = (int)MY_LINE_START;
+            MyGfx.DrawString("Gerätedaten:", MyFonts[0], XBrushes.Black, new XRect((int)MY_LINE_START, TextPosTop, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT), XStringFormats.TopLeft);
+            TextPosTop += (int)MY_HEADING_SPACE;
+            fr = new Rectangle(TextPosLine, TextPosTop, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT);
             MyGfx.DrawRectangle(MyPens[1], fr);
-            MyGfx.DrawString("Typ: " + Devicetyp, MyFonts[5], XBrushes.Black, new XRect(12, TextPosTop + 5, 285, 20), XStringFormats.TopLeft);
-            TextPosLine += 285;
-            fr = new Rectangle(TextPosLine, TextPosTop, 285, 20);
+            MyGfx.DrawString("Typ: " + Devicetyp, MyFonts[5], XBrushes.Black, new XRect(12, TextPosTop + 5, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT), XStringFormats.TopLeft);
+            TextPosLine += (int)MY_RECT_HALF_LINE;
+            fr = new Rectangle(TextPosLine, TextPosTop, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT);
             MyGfx.DrawRectangle(MyPens[1], fr);
-            MyGfx.DrawString("Seriennummer: " + SNR, MyFonts[5], XBrushes.Black, new XRect(TextPosLine + 2, TextPosTop + 5, 285, 20), XStringFormats.TopLeft);
+            MyGfx.DrawString("Seriennummer: " + SNR, MyFonts[5], XBrushes.Black, new XRect(TextPosLine + (int)MY_LETTER_SPACE, TextPosTop + 5, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT), XStringFormats.TopLeft);
             // The extra 20 covers the height of the device data row before the 40-point gap to the
             // next section.
-            TextPosTop += 20;
-            TextPosTop += 40;
-            TextPosLine = 10;
-            MyGfx.DrawString("Notizen:", MyFonts[0], XBrushes.Black, new XRect(10, TextPosTop, 285, 20), XStringFormats.TopLeft);
-            TextPosTop += 15;
-            fr = new Rectangle(TextPosLine, TextPosTop, 570, 200);
+            TextPosTop += (int)MY_LINE_SPACE;
+            TextPosTop += (int)MY_BLOCK_SPACE;
+            TextPosLine = (int)MY_LINE_START;
+            MyGfx.DrawString("Notizen:", MyFonts[0], XBrushes.Black, new XRect((int)MY_LINE_START, TextPosTop, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT), XStringFormats.TopLeft);
+            TextPosTop += (int)MY_HEADING_SPACE;
+            fr = new Rectangle(TextPosLine, TextPosTop, (int)MY_NOTES_WIDTH, (int)MY_NOTES_HEIGHT);
             MyGfx.DrawRectangle(MyPens[1], fr);
             PdfSharp.Drawing.Layout.XTextFormatter tf = new PdfSharp.Drawing.Layout.XTextFormatter(MyGfx);
             tf.Alignment = PdfSharp.Drawing.Layout.XParagraphAlignment.Left;
@@ -219,9 +220,9 @@ namespace ValdeMex.Generic
                 string s = pAbschlussInfo.Notizen.Replace('\n', ' ');
                 s = s.Replace('\r', ' ');
                 s = s.Replace("  "," ");
-                tf.DrawString(s, MyFonts[5], XBrushes.Black, new XRect(TextPosLine + 2, TextPosTop + 5, 568, 200), XStringFormats.TopLeft);
+                tf.DrawString(s, MyFonts[5], XBrushes.Black, new XRect(TextPosLine + (int)MY_LETTER_SPACE, TextPosTop + 5, 568, (int)MY_NOTES_HEIGHT), XStringFormats.TopLeft);
                 int linesCount = pAbschlussInfo.Notizen.Length;
-                TextPosTop += 20;
+                TextPosTop += (int)MY_LINE_SPACE;
             }
 
             // The graphics object must be released before the next page gets its own XGraphics.
@@ -360,45 +361,45 @@ namespace ValdeMex.Generic
         /// </summary>
         private void AddProjectInfo(String InfoString, InbetriebnameInfo Info)
         {
-            TextPosTop += 40;
-            TextPosLine = 10;
-            MyGfx.DrawString(InfoString + ":", MyFonts[0], XBrushes.Black, new XRect(10, TextPosTop, 285, 20), XStringFormats.TopLeft);
-            TextPosTop += 15;
-            Rectangle fr = new Rectangle(TextPosLine, TextPosTop, 285, 20);
+            TextPosTop += (int)MY_BLOCK_SPACE;
+            TextPosLine = (int)MY_LINE_START;
+            MyGfx.DrawString(InfoString + ":", MyFonts[0], XBrushes.Black, new XRect((int)MY_LINE_START, TextPosTop, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT), XStringFormats.TopLeft);
+            TextPosTop += (int)MY_HEADING_SPACE;
+            Rectangle fr = new Rectangle(TextPosLine, TextPosTop, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT);
             MyGfx.DrawRectangle(MyPens[1], fr);
-            MyGfx.DrawString("Firma: " + Info.Firma, MyFonts[5], XBrushes.Black, new XRect(12, TextPosTop + 5, 285, 20), XStringFormats.TopLeft);
-            TextPosLine += 285;
-            fr = new Rectangle(TextPosLine, TextPosTop, 285, 20);
+            MyGfx.DrawString("Firma: " + Info.Firma, MyFonts[5], XBrushes.Black, new XRect(12, TextPosTop + 5, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT), XStringFormats.TopLeft);
+            TextPosLine += (int)MY_RECT_HALF_LINE;
+            fr = new Rectangle(TextPosLine, TextPosTop, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT);
             MyGfx.DrawRectangle(MyPens[1], fr);
-            MyGfx.DrawString("Name: " + Info.Name, MyFonts[5], XBrushes.Black, new XRect(TextPosLine + 2, TextPosTop + 5, 285, 20), XStringFormats.TopLeft);
-            TextPosTop += 20;
-            TextPosLine = 10;
-            fr = new Rectangle(TextPosLine, TextPosTop, 285, 20);
+            MyGfx.DrawString("Name: " + Info.Name, MyFonts[5], XBrushes.Black, new XRect(TextPosLine + (int)MY_LETTER_SPACE, TextPosTop + 5, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT), XStringFormats.TopLeft);
+            TextPosTop += (int)MY_LINE_SPACE;
+            TextPosLine = (int)MY_LINE_START;
+            fr = new Rectangle(TextPosLine, TextPosTop, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT);
             MyGfx.DrawRectangle(MyPens[1], fr);
-            MyGfx.DrawString("Straße: " + Info.Straße, MyFonts[5], XBrushes.Black, new XRect(12, TextPosTop + 5, 285, 20), XStringFormats.TopLeft);
-            TextPosLine += 285;
-            fr = new Rectangle(TextPosLine, TextPosTop, 285, 20);
+            MyGfx.DrawString("Straße: " + Info.Straße, MyFonts[5], XBrushes.Black, new XRect(12, TextPosTop + 5, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT), XStringFormats.TopLeft);
+            TextPosLine += (int)MY_RECT_HALF_LINE;
+            fr = new Rectangle(TextPosLine, TextPosTop, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT);
             MyGfx.DrawRectangle(MyPens[1], fr);
-            MyGfx.DrawString("Vorname: " + Info.Vorname, MyFonts[5], XBrushes.Black, new XRect(TextPosLine + 2, TextPosTop + 5, 285, 20), XStringFormats.TopLeft);
-            TextPosTop += 20;
-            TextPosLine = 10;
-            fr = new Rectangle(TextPosLine, TextPosTop, 285, 20);
+            MyGfx.DrawString("Vorname: " + Info.Vorname, MyFonts[5], XBrushes.Black, new XRect(TextPosLine + (int)MY_LETTER_SPACE, TextPosTop + 5, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT), XStringFormats.TopLeft);
+            TextPosTop += (int)MY_LINE_SPACE;
+            TextPosLine = (int)MY_LINE_START;
+            fr = new Rectangle(TextPosLine, TextPosTop, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT);
             MyGfx.DrawRectangle(MyPens[1], fr);
-            MyGfx.DrawString("PLZ/Ort: " + Info.PlzOrt, MyFonts[5], XBrushes.Black, new XRect(12, TextPosTop + 5, 285, 20), XStringFormats.TopLeft);
-            TextPosLine += 285;
-            fr = new Rectangle(TextPosLine, TextPosTop, 285, 20);
+            MyGfx.DrawString("PLZ/Ort: " + Info.PlzOrt, MyFonts[5], XBrushes.Black, new XRect(12, TextPosTop + 5, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT), XStringFormats.TopLeft);
+            TextPosLine += (int)MY_RECT_HALF_LINE;
+            fr = new Rectangle(TextPosLine, TextPosTop, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT);
             MyGfx.DrawRectangle(MyPens[1], fr);
-            MyGfx.DrawString("Telefon: " + Info.Telefon, MyFonts[5], XBrushes.Black, new XRect(TextPosLine + 2, TextPosTop + 5, 285, 20), XStringFormats.TopLeft);
-            TextPosTop += 20;
-            TextPosLine = 10;
-            fr = new Rectangle(TextPosLine, TextPosTop, 285, 20);
+            MyGfx.DrawString("Telefon: " + Info.Telefon, MyFonts[5], XBrushes.Black, new XRect(TextPosLine + (int)MY_LETTER_SPACE, TextPosTop + 5, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT), XStringFormats.TopLeft);
+            TextPosTop += (int)MY_LINE_SPACE;
+            TextPosLine = (int)MY_LINE_START;
+            fr = new Rectangle(TextPosLine, TextPosTop, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT);
             MyGfx.DrawRectangle(MyPens[1], fr);
-            MyGfx.DrawString("Land: " + Info.Land, MyFonts[5], XBrushes.Black, new XRect(12, TextPosTop + 5, 285, 20), XStringFormats.TopLeft);
-            TextPosLine += 285;
-            fr = new Rectangle(TextPosLine, TextPosTop, 285, 20);
+            MyGfx.DrawString("Land: " + Info.Land, MyFonts[5], XBrushes.Black, new XRect(12, TextPosTop + 5, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT), XStringFormats.TopLeft);
+            TextPosLine += (int)MY_RECT_HALF_LINE;
+            fr = new Rectangle(TextPosLine, TextPosTop, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT);
             MyGfx.DrawRectangle(MyPens[1], fr);
-            MyGfx.DrawString("E-mail: " + Info.eMail, MyFonts[5], XBrushes.Black, new XRect(TextPosLine + 2, TextPosTop + 5, 285, 20), XStringFormats.TopLeft);
-            TextPosTop += 20;
+            MyGfx.DrawString("E-mail: " + Info.eMail, MyFonts[5], XBrushes.Black, new XRect(TextPosLine + (int)MY_LETTER_SPACE, TextPosTop + 5, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT), XStringFormats.TopLeft);
+            TextPosTop += (int)MY_LINE_SPACE;
         }
         /// <summary>
         /// Resets the cursor to the top-left of the new page. The caller must create the XGraphics
@@ -408,7 +409,7 @@ namespace ValdeMex.Generic
         {
             MyPage = MyDocument.AddPage();
             MyPage.Size = PdfSharp.PageSize.A4;
-            TextPosLine = 10;
+            TextPosLine = (int)MY_LINE_START;
             TextPosTop = 0;
         }
         private void CreateGraphic()
@@ -423,9 +424,9 @@ namespace ValdeMex.Generic
         {
             if (p.ExcludedFromProtocoll == true)
                 return;
-            TextPosTop += 40;
-            MyGfx.DrawString(p.Name, MyFonts[0], XBrushes.Black, new XRect(10, TextPosTop, 285, 20), XStringFormats.TopLeft);
-            TextPosTop += 15;
+            TextPosTop += (int)MY_BLOCK_SPACE;
+            MyGfx.DrawString(p.Name, MyFonts[0], XBrushes.Black, new XRect((int)MY_LINE_START, TextPosTop, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT), XStringFormats.TopLeft);
+            TextPosTop += (int)MY_HEADING_SPACE;
         }
         /// <summary>
         /// A disabled element or a null value is shown as "-", so the row always appears with its
@@ -435,36 +436,36 @@ namespace ValdeMex.Generic
         {
             if (p.ExcludedFromProtocoll == true)
                 return;
-            TextPosLine = 10;
-            MyLineRectangle = new Rectangle(TextPosLine, TextPosTop, 285, 20);
+            TextPosLine = (int)MY_LINE_START;
+            MyLineRectangle = new Rectangle(TextPosLine, TextPosTop, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT);
             MyGfx.DrawRectangle(MyPens[1], MyLineRectangle);
-            MyGfx.DrawString(p.Name, MyFonts[5], XBrushes.Black, new XRect(12, TextPosTop + 5, 285, 20), XStringFormats.TopLeft);
+            MyGfx.DrawString(p.Name, MyFonts[5], XBrushes.Black, new XRect(12, TextPosTop + 5, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT), XStringFormats.TopLeft);
 
-            TextPosLine += 285;
-            MyLineRectangle = new Rectangle(TextPosLine, TextPosTop, 285, 20);
+            TextPosLine += (int)MY_RECT_HALF_LINE;
+            MyLineRectangle = new Rectangle(TextPosLine, TextPosTop, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT);
             MyGfx.DrawRectangle(MyPens[1], MyLineRectangle);
             if ((p.IsElementEnabled || p.IsElementEnabledStyle) && p.Value != null)
-                MyGfx.DrawString(p.Value, MyFonts[5], XBrushes.Black, new XRect(TextPosLine + 2, TextPosTop + 5, 285, 20), XStringFormats.TopLeft);
+                MyGfx.DrawString(p.Value, MyFonts[5], XBrushes.Black, new XRect(TextPosLine + (int)MY_LETTER_SPACE, TextPosTop + 5, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT), XStringFormats.TopLeft);
             else
-                MyGfx.DrawString("-", MyFonts[5], XBrushes.Black, new XRect(TextPosLine + 2, TextPosTop + 5, 285, 20), XStringFormats.TopLeft);
-            TextPosTop += 20;
+                MyGfx.DrawString("-", MyFonts[5], XBrushes.Black, new XRect(TextPosLine + (int)MY_LETTER_SPACE, TextPosTop + 5, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT), XStringFormats.TopLeft);
+            TextPosTop += (int)MY_LINE_SPACE;
         }
         private void WriteActualValueElement(ParameterBase p)
         {
             if (p.ExcludedFromProtocoll == true)
                 return;
-            TextPosLine = 10;
-            MyLineRectangle = new Rectangle(TextPosLine, TextPosTop, 285, 20);
+            TextPosLine = (int)MY_LINE_START;
+            MyLineRectangle = new Rectangle(TextPosLine, TextPosTop, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT);
             MyGfx.DrawRectangle(MyPens[1], MyLineRectangle);
-            MyGfx.DrawString(p.Name, MyFonts[5], XBrushes.Black, new XRect(12, TextPosTop + 5, 285, 20), XStringFormats.TopLeft);
-            TextPosLine += 285;
-            MyLineRectangle = new Rectangle(TextPosLine, TextPosTop, 285, 20);
+            MyGfx.DrawString(p.Name, MyFonts[5], XBrushes.Black, new XRect(12, TextPosTop + 5, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT), XStringFormats.TopLeft);
+            TextPosLine += (int)MY_RECT_HALF_LINE;
+            MyLineRectangle = new Rectangle(TextPosLine, TextPosTop, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT);
             MyGfx.DrawRectangle(MyPens[1], MyLineRectangle);
             if ((p.IsElementEnabled || p.IsElementEnabledStyle) && p.Value != null)
-                MyGfx.DrawString(p.Value, MyFonts[5], XBrushes.Black, new XRect(TextPosLine + 2, TextPosTop + 5, 285, 20), XStringFormats.TopLeft);
+                MyGfx.DrawString(p.Value, MyFonts[5], XBrushes.Black, new XRect(TextPosLine + (int)MY_LETTER_SPACE, TextPosTop + 5, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT), XStringFormats.TopLeft);
             else
-                MyGfx.DrawString("-", MyFonts[5], XBrushes.Black, new XRect(TextPosLine + 2, TextPosTop + 5, 285, 20), XStringFormats.TopLeft);
-            TextPosTop += 20;
+                MyGfx.DrawString("-", MyFonts[5], XBrushes.Black, new XRect(TextPosLine + (int)MY_LETTER_SPACE, TextPosTop + 5, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT), XStringFormats.TopLeft);
+            TextPosTop += (int)MY_LINE_SPACE;
         }
         /// <summary>
         /// 780 is the break threshold on the 842-high A4 page.
@@ -479,19 +480,19 @@ namespace ValdeMex.Generic
                 CreateGraphic();
                 // For a continuation, the "Fortsetzung" heading goes at y = 40 and the rows follow
                 // at 55.
-                TextPosTop = 40;
-                TextPosLine = 10;
+                TextPosTop = (int)MY_BLOCK_SPACE;
+                TextPosLine = (int)MY_LINE_START;
                 if (IsFirstElement == true)
                 {
-                    TextPosLine = 10;
+                    TextPosLine = (int)MY_LINE_START;
                     // TextPosTop = 0 here because WriteHeading adds 40 itself, which puts the
                     // heading at the same height as a continuation heading.
                     TextPosTop = 0;
                 }
                 else
                 {
-                    MyGfx.DrawString(ActualElementName + " Fortsetzung", MyFonts[0], XBrushes.Black, new XRect(10, TextPosTop, 285, 20), XStringFormats.TopLeft);
-                    TextPosTop += 15;
+                    MyGfx.DrawString(ActualElementName + " Fortsetzung", MyFonts[0], XBrushes.Black, new XRect((int)MY_LINE_START, TextPosTop, (int)MY_RECT_HALF_LINE, (int)MY_RECT_TEXT_LINE_HIGHT), XStringFormats.TopLeft);
+                    TextPosTop += (int)MY_HEADING_SPACE;
                 }
             }
         }
