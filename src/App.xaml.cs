@@ -10,7 +10,7 @@ namespace ValdeMex
         public static App Instance;
         public CultureInfo Deutsch = new CultureInfo("de-DE");
         public CultureInfo Englisch = new CultureInfo("en-US");
-        public CultureInfo Französisch = new CultureInfo("cs-CZ");
+        public CultureInfo Tschechisch = new CultureInfo("cs-CZ");
 
         public enum AppLanguages { DEUTSCH = 0, ENGLISCH = 1, TSCHECHISCH = 2 }
         public static AppLanguages Language;

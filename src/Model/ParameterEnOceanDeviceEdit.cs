@@ -369,14 +369,14 @@ namespace ValdeMex.Model
             DeviceStatus = crawler.ReadFromDevice<byte>(992, SubId);
 
             string RawV = CreateValueString(Identifier, crawler);
-            string Name = CreateNameString(Identifier, crawler);
+            string name = CreateNameString(Identifier, crawler);
 
             if (Application.Current != null)
             {
                 try
                 {
                     Application.Current.Dispatcher.Invoke(new Func<string>(() => this.RawValue = RawV));
-                    Application.Current.Dispatcher.Invoke(new Func<string>(() => this.Name = Name));
+                    Application.Current.Dispatcher.Invoke(new Func<string>(() => this.Name = name));
                 }
                 catch
                 {

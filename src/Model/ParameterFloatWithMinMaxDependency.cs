@@ -33,12 +33,12 @@ namespace ValdeMex.Model
         public override void ReadFromDevice(Device dev, ParameterCrawler crawler)
         {
             string val = "";
-            float RawValue1, RawValue2;
+            float maxValue, minValue;
             // A source that cannot be parsed sets its limit to 0.
-            float.TryParse(crawler.RawValue(MaxValueSourceParaId, MaxValueSourceSubId), out RawValue1);
-            float.TryParse(crawler.RawValue(MinValueSourceParaId, MinValueSourceSubId), out RawValue2);
-            MinValue = RawValue2;
-            MaxValue = RawValue1;
+            float.TryParse(crawler.RawValue(MaxValueSourceParaId, MaxValueSourceSubId), out maxValue);
+            float.TryParse(crawler.RawValue(MinValueSourceParaId, MinValueSourceSubId), out minValue);
+            MinValue = minValue;
+            MaxValue = maxValue;
 
             // Read RawValue
             if (SubIdCount > 0)

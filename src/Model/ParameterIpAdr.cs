@@ -40,16 +40,16 @@ namespace ValdeMex.Model
             string byte3 = crawler.RawValue(ParaId,2);
             string byte4 = crawler.RawValue(ParaId, 3);
             string val = byte1 + "|" + byte2 + "|" + byte3 + "|" + byte4;
-            int RawValue1, RawValue2, RawValue3, RawValue4;
+            int ipAdr1, ipAdr2, ipAdr3, ipAdr4;
             // An octet that fails to parse becomes 0 in SelectedIp.
-            int.TryParse(byte1, out RawValue1);
-            int.TryParse(byte2, out RawValue2);
-            int.TryParse(byte3, out RawValue3);
-            int.TryParse(byte4, out RawValue4);
-            SelectedIp.IpAdr1 = RawValue1;
-            SelectedIp.IpAdr2 = RawValue2;
-            SelectedIp.IpAdr3 = RawValue3;
-            SelectedIp.IpAdr4 = RawValue4;
+            int.TryParse(byte1, out ipAdr1);
+            int.TryParse(byte2, out ipAdr2);
+            int.TryParse(byte3, out ipAdr3);
+            int.TryParse(byte4, out ipAdr4);
+            SelectedIp.IpAdr1 = ipAdr1;
+            SelectedIp.IpAdr2 = ipAdr2;
+            SelectedIp.IpAdr3 = ipAdr3;
+            SelectedIp.IpAdr4 = ipAdr4;
             if (Application.Current != null)
             {
                 try

@@ -164,12 +164,12 @@ namespace ValdeMex.Model
         /// </summary>
         public override void WriteToDevice(Device dev)
         {
-            Zeitprogramm TempZp2 = new Zeitprogramm();
-            int isWinter = 0;
+            Zeitprogramm TempZp = new Zeitprogramm();
+            int AktuelleJahreszeit = 0;
             if (Name.Contains("Winter"))
-                isWinter = 0;
+                AktuelleJahreszeit = 0;
             else
-                isWinter = 1;
+                AktuelleJahreszeit = 1;
             uint[] TempRead = dev.Parameters[549].ReadFromDevice<uint>();
             byte[] Daten = new byte[TempRead.Length * 4];
             Buffer.BlockCopy(TempRead, 0, Daten, 0, Daten.Length);
@@ -178,9 +178,9 @@ namespace ValdeMex.Model
                 uint iSegment = ((i / 3) % 4);
                 uint iTag = ((i / 12) % 7);
                 uint iJahreszeit = (i / ((uint)Daten.Length / 2));
-                TempZp2.Jahreszeit[iJahreszeit].Tag[iTag].Segment[iSegment].StartZeit = Daten[i + 0];
-                TempZp2.Jahreszeit[iJahreszeit].Tag[iTag].Segment[iSegment].EndZeit = Daten[i + 1];
-                TempZp2.Jahreszeit[iJahreszeit].Tag[iTag].Segment[iSegment].Luftstufe = Daten[i + 2];
+                TempZp.Jahreszeit[iJahreszeit].Tag[iTag].Segment[iSegment].StartZeit = Daten[i + 0];
+                TempZp.Jahreszeit[iJahreszeit].Tag[iTag].Segment[iSegment].EndZeit = Daten[i + 1];
+                TempZp.Jahreszeit[iJahreszeit].Tag[iTag].Segment[iSegment].Luftstufe = Daten[i + 2];
                 i += 2;
             }
             // Copies the edited day's 4 segments onto every selected weekday of this season.
@@ -190,9 +190,9 @@ namespace ValdeMex.Model
                 {
                     for (int j = 0; j < 4; j++)
                     {
-                        TempZp2.Jahreszeit[isWinter].Tag[i].Segment[j].StartZeit = StoreZp.Tag.Segment[j].StartZeit;
-                        TempZp2.Jahreszeit[isWinter].Tag[i].Segment[j].EndZeit = StoreZp.Tag.Segment[j].EndZeit;
-                        TempZp2.Jahreszeit[isWinter].Tag[i].Segment[j].Luftstufe = StoreZp.Tag.Segment[j].Luftstufe;
+                        TempZp.Jahreszeit[AktuelleJahreszeit].Tag[i].Segment[j].StartZeit = StoreZp.Tag.Segment[j].StartZeit;
+                        TempZp.Jahreszeit[AktuelleJahreszeit].Tag[i].Segment[j].EndZeit = StoreZp.Tag.Segment[j].EndZeit;
+                        TempZp.Jahreszeit[AktuelleJahreszeit].Tag[i].Segment[j].Luftstufe = StoreZp.Tag.Segment[j].Luftstufe;
                     }
                 }
             }
@@ -203,9 +203,9 @@ namespace ValdeMex.Model
                 uint iSegment = ((i / 3) % 4);
                 uint iTag = ((i / 12) % 7);
                 uint iJahreszeit = (i / ((uint)Daten.Length / 2));
-                Daten[i + 0] = TempZp2.Jahreszeit[iJahreszeit].Tag[iTag].Segment[iSegment].StartZeit;
-                Daten[i + 1] = TempZp2.Jahreszeit[iJahreszeit].Tag[iTag].Segment[iSegment].EndZeit;
-                Daten[i + 2] = TempZp2.Jahreszeit[iJahreszeit].Tag[iTag].Segment[iSegment].Luftstufe;
+                Daten[i + 0] = TempZp.Jahreszeit[iJahreszeit].Tag[iTag].Segment[iSegment].StartZeit;
+                Daten[i + 1] = TempZp.Jahreszeit[iJahreszeit].Tag[iTag].Segment[iSegment].EndZeit;
+                Daten[i + 2] = TempZp.Jahreszeit[iJahreszeit].Tag[iTag].Segment[iSegment].Luftstufe;
                 i += 2;
             }
             Buffer.BlockCopy(Daten, 0, TempRead, 0, Daten.Length);

@@ -221,7 +221,7 @@ namespace ValdeMex.Model
             // uses the value from before the read.
             string OldRawV = this.RawValue;
             string RawV = CreateValueString(Identifier, crawler);
-            string Name = CreateNameString(Identifier, crawler);
+            string name = CreateNameString(Identifier, crawler);
 
             if (Application.Current != null)
             {
@@ -235,7 +235,7 @@ namespace ValdeMex.Model
                         Application.Current.Dispatcher.Invoke(new Func<string>(() => this.RawValue = RawV));
                         OnPropertyChanged("VirtualValue");
                     }                        
-                    Application.Current.Dispatcher.Invoke(new Func<string>(() => this.VirtualName = Name));
+                    Application.Current.Dispatcher.Invoke(new Func<string>(() => this.VirtualName = name));
                 }
                 catch
                 {
