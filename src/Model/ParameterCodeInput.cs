@@ -48,8 +48,7 @@ namespace ValdeMex.Model
         {
             get 
             {
-                String returnval = "";
-                return returnval;
+                return "";
             }
         }
 

@@ -83,7 +83,7 @@ namespace ValdeMex.Model
                 // Saving happens only when the selected state key is "1". Every value is read from
                 // the device first, so the file holds current data.
                 case "ReadDataset":
-                    if ((ActualState()).Key == "1")
+                    if (ActualState().Key == "1")
                     {
                         dev.ReadAllParameterValues(true);
 
@@ -102,7 +102,7 @@ namespace ValdeMex.Model
 
                     break;
                 case "WriteDataset":
-                    if ((ActualState()).Key == "1") // 1 = Start
+                    if (ActualState().Key == "1") // 1 = Start
                     {
                         OpenFileDialog openFileDialog = new OpenFileDialog();
                         openFileDialog.Filter = "xml files (*.xml)|*.xml";

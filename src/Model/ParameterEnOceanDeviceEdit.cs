@@ -375,8 +375,8 @@ namespace ValdeMex.Model
             {
                 try
                 {
-                    Application.Current.Dispatcher.Invoke(new Func<string>(() => this.RawValue = RawV));
-                    Application.Current.Dispatcher.Invoke(new Func<string>(() => this.Name = name));
+                    Application.Current.Dispatcher.Invoke(() => this.RawValue = RawV);
+                    Application.Current.Dispatcher.Invoke(() => this.Name = name);
                 }
                 catch
                 {

@@ -179,7 +179,7 @@ namespace ValdeMex.Model
                         // -4 and a fraction of 0xB333, and the same rounding serves values of zero
                         // and below: -3.3 ends as -3.5 and -3.9 as -4.0.
                         int tempIn= (int)(temp & 0xFFFF0000);
-                        int tempOutF = (int)(temp & 0xFFFF);
+                        int tempOutF = temp & 0xFFFF;
                         
                         switch (tempOutF & 0xC000)
                         {
@@ -199,8 +199,8 @@ namespace ValdeMex.Model
                             default:
                                 break;
                         }
-                        tempOut = (((int)tempIn+(int)tempOutF)/65536.0f);
-                        return ((string.Format(Format, tempOut)));
+                        tempOut = (tempIn + tempOutF) / 65536.0f;
+                        return string.Format(Format, tempOut);
                     }
                 case "MzbAdrView":
                     return (Name);
@@ -223,7 +223,7 @@ namespace ValdeMex.Model
                         int iTemp;
                         if (int.TryParse(Value, out iTemp))
                         {
-                            float fTemp = (float)iTemp;
+                            float fTemp = iTemp;
                             fTemp /= 24;
                             VirtualValue = string.Format("{0:0.0}Tage ({1}h)", fTemp, iTemp);
                         }

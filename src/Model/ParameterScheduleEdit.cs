@@ -224,46 +224,46 @@ namespace ValdeMex.Model
             for (int i = 0; i < ZpGraphDataSeg1.Length; i++) ZpGraphDataSeg1[i] = new MultiDataValue();
 
             ZpGraphDataSeg1[0].IndependentValue = Tag.Segment[0].StartZeit * 15;
-            ZpGraphDataSeg1[0].DependentValue = (int)0;
+            ZpGraphDataSeg1[0].DependentValue = 0;
             ZpGraphDataSeg1[1].IndependentValue = Tag.Segment[0].StartZeit * 15;
             ZpGraphDataSeg1[1].DependentValue = Tag.Segment[0].Luftstufe;
             ZpGraphDataSeg1[2].IndependentValue = Tag.Segment[0].EndZeit * 15;
             ZpGraphDataSeg1[2].DependentValue = Tag.Segment[0].Luftstufe;
             ZpGraphDataSeg1[3].IndependentValue = Tag.Segment[0].EndZeit * 15;
-            ZpGraphDataSeg1[3].DependentValue = (int)0;
+            ZpGraphDataSeg1[3].DependentValue = 0;
             ZpGraphDataSeg2 = new MultiDataValue[4];
             for (int i = 0; i < ZpGraphDataSeg2.Length; i++) ZpGraphDataSeg2[i] = new MultiDataValue();
 
             ZpGraphDataSeg2[0].IndependentValue = Tag.Segment[1].StartZeit * 15;
-            ZpGraphDataSeg2[0].DependentValue = (int)0;
+            ZpGraphDataSeg2[0].DependentValue = 0;
             ZpGraphDataSeg2[1].IndependentValue = Tag.Segment[1].StartZeit * 15;
             ZpGraphDataSeg2[1].DependentValue = Tag.Segment[1].Luftstufe;
             ZpGraphDataSeg2[2].IndependentValue = Tag.Segment[1].EndZeit * 15;
             ZpGraphDataSeg2[2].DependentValue = Tag.Segment[1].Luftstufe;
             ZpGraphDataSeg2[3].IndependentValue = Tag.Segment[1].EndZeit * 15;
-            ZpGraphDataSeg2[3].DependentValue = (int)0;
+            ZpGraphDataSeg2[3].DependentValue = 0;
             ZpGraphDataSeg3 = new MultiDataValue[4];
             for (int i = 0; i < ZpGraphDataSeg3.Length; i++) ZpGraphDataSeg3[i] = new MultiDataValue();
 
             ZpGraphDataSeg3[0].IndependentValue = Tag.Segment[2].StartZeit * 15;
-            ZpGraphDataSeg3[0].DependentValue = (int)0;
+            ZpGraphDataSeg3[0].DependentValue = 0;
             ZpGraphDataSeg3[1].IndependentValue = Tag.Segment[2].StartZeit * 15;
             ZpGraphDataSeg3[1].DependentValue = Tag.Segment[2].Luftstufe;
             ZpGraphDataSeg3[2].IndependentValue = Tag.Segment[2].EndZeit * 15;
             ZpGraphDataSeg3[2].DependentValue = Tag.Segment[2].Luftstufe;
             ZpGraphDataSeg3[3].IndependentValue = Tag.Segment[2].EndZeit * 15;
-            ZpGraphDataSeg3[3].DependentValue = (int)0;
+            ZpGraphDataSeg3[3].DependentValue = 0;
             ZpGraphDataSeg4 = new MultiDataValue[4];
             for (int i = 0; i < ZpGraphDataSeg4.Length; i++) ZpGraphDataSeg4[i] = new MultiDataValue();
 
             ZpGraphDataSeg4[0].IndependentValue = Tag.Segment[3].StartZeit * 15;
-            ZpGraphDataSeg4[0].DependentValue = (int)0;
+            ZpGraphDataSeg4[0].DependentValue = 0;
             ZpGraphDataSeg4[1].IndependentValue = Tag.Segment[3].StartZeit * 15;
             ZpGraphDataSeg4[1].DependentValue = Tag.Segment[3].Luftstufe;
             ZpGraphDataSeg4[2].IndependentValue = Tag.Segment[3].EndZeit * 15;
             ZpGraphDataSeg4[2].DependentValue = Tag.Segment[3].Luftstufe;
             ZpGraphDataSeg4[3].IndependentValue = Tag.Segment[3].EndZeit * 15;
-            ZpGraphDataSeg4[3].DependentValue = (int)0;
+            ZpGraphDataSeg4[3].DependentValue = 0;
         }
 
         public override string Value

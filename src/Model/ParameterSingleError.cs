@@ -33,7 +33,6 @@ namespace ValdeMex.Model
 
             get
             {
-                string errorstring = "";
                 // Split never returns null. At least two fields are expected, or results[1]
                 // throws.
                 string[] results = RawValue.Split('|');
@@ -51,8 +50,7 @@ namespace ValdeMex.Model
                         if (element.ErrorId == errId && element.ErrorSubId == errSubId)
                         {
                             IsConfirmable = element.IsConfirmable;
-                            errorstring = element.ErrorText;
-                            return errorstring;
+                            return element.ErrorText;
                         }
                     }
                 }
@@ -93,9 +91,9 @@ namespace ValdeMex.Model
             ushort errSubId = 0;
             
             if (dev.ParameterExists(ErrorParaId))
-                errId = crawler.ReadFromDevice<ushort>((ushort)ErrorParaId, SubId);
+                errId = crawler.ReadFromDevice<ushort>(ErrorParaId, SubId);
             if (dev.ParameterExists(ErrorSubId))
-                errSubId = crawler.ReadFromDevice<ushort>((ushort)ErrorSubId, SubId);
+                errSubId = crawler.ReadFromDevice<ushort>(ErrorSubId, SubId);
 
             // Preset to year 2000 and zeros, which the check below treats as no timestamp.
             ushort[] errorDT = new ushort[5] { 2000, 0, 0, 0, 0 };
@@ -103,7 +101,7 @@ namespace ValdeMex.Model
 
             if (dev.ParameterExists(ErrorDT))
             {
-                errorDT = crawler.ReadFromDevice<ushort>((ushort)ErrorDT);
+                errorDT = crawler.ReadFromDevice<ushort>(ErrorDT);
               
             }
 

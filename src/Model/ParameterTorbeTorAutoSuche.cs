@@ -424,7 +424,7 @@ namespace ValdeMex.Model
             {
                 try
                 {
-                    Application.Current.Dispatcher.Invoke(new Func<string>(() => this.RawValue = mode));
+                    Application.Current.Dispatcher.Invoke(() => this.RawValue = mode);
                 }
                 catch 
                 {

@@ -232,10 +232,10 @@ namespace ValdeMex.Model
                     // from RawValue.
                     if (OldRawV != RawV)
                     {
-                        Application.Current.Dispatcher.Invoke(new Func<string>(() => this.RawValue = RawV));
+                        Application.Current.Dispatcher.Invoke(() => this.RawValue = RawV);
                         OnPropertyChanged("VirtualValue");
                     }                        
-                    Application.Current.Dispatcher.Invoke(new Func<string>(() => this.VirtualName = name));
+                    Application.Current.Dispatcher.Invoke(() => this.VirtualName = name);
                 }
                 catch
                 {
