@@ -474,9 +474,9 @@ namespace ValdeMex.Model
                 var m2 = (((uint)type >> 4) & 0x0F);
                 // Nibble values 7 and above are outside the known types, so the whole type text is
                 // empty; types 0 and 6 add nothing after "Typ:".
-                if (m1 >= 7)
+                if (m1 >= (uint)EnOceanDeviceType_e.ENOCEAN_DEVICE_COUNT)
                     return "";
-                if (m2 >= 7)
+                if (m2 >= (uint)EnOceanDeviceType_e.ENOCEAN_DEVICE_COUNT)
                     return "";
 
                 switch ((EnOceanDeviceType_e)m1)

@@ -14,7 +14,7 @@ namespace ValdeMex.Model
     public class ReadOnlyParameterVirtual : ReadOnlyParameterBase
     {
 
-        #region Propertiy
+        #region Properties
         public string FallbackValue;
         public string Identifier;
 
@@ -242,9 +242,9 @@ namespace ValdeMex.Model
                 UInt32 oberes_Halbbyte = ((UInt32)(bEnOceanDeviceType) >> 4) & 0x0f;
 
                 // A nibble of 7 or more gives an empty string for the whole device.
-                if (unteres_Halbbyte >= 7)
+                if (unteres_Halbbyte >= (UInt32)EnOceanDeviceType_e.ENOCEAN_DEVICE_COUNT)
                     return "";
-                if(oberes_Halbbyte >= 7)
+                if(oberes_Halbbyte >= (UInt32)EnOceanDeviceType_e.ENOCEAN_DEVICE_COUNT)
                     return "";
 
                 switch ((EnOceanDeviceType_e)unteres_Halbbyte)
@@ -304,7 +304,7 @@ namespace ValdeMex.Model
         private string CreateRoomString(UInt16 val)
         {
             // Only codes 0 to 11 are mapped to room names; anything above gives an empty name.
-            if (val < 12)
+            if (val < (int)SensorBenennung_e.SENSOR_BENENNUNG_COUNT)
             {
                 switch ((SensorBenennung_e)val)
                 {
