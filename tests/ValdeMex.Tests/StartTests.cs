@@ -17,7 +17,7 @@ namespace ValdeMex.Tests
         private static readonly List<ParameterBase> Konfiguration = MainViewModel.LoadParameterConfiguration("Parameterkonfiguration.xml");
 
         [Fact]
-        public void Configuration_HoldsEveryJobsEntry_AndEachOpensItsViewType()
+        public void Configuration_HoldsEveryParameterType_AndEachOpensItsViewType()
         {
             var erwartet = new Dictionary<Type, Type>
             {
